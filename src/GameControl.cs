@@ -1,0 +1,102 @@
+using UnityEngine;
+
+public class GameControl : MonoBehaviour
+{
+    private GameManager _gameManager;
+    static float staticAngle = 40f;
+
+    void Start()
+    {
+        _gameManager = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
+    }
+
+    void Update()
+    {
+    }
+
+    void OnSwipe(SwipeGesture gesture)
+    {
+        bool isMove = false;
+        GameDirection d = GameDirection.Down;
+        if (Vector2.Angle(gesture.Move, Vector2.right) < staticAngle)
+        {
+            d = GameDirection.Right;
+            isMove = true;
+        }
+        else if (Vector2.Angle(gesture.Move, Vector2.up) < staticAngle)
+        {
+            d = GameDirection.Up;
+            isMove = true;
+        }
+        else if (Vector2.Angle(gesture.Move, Vector2.right) > 180 - staticAngle)
+        {
+            d = GameDirection.Left;
+            isMove = true;
+        }
+        else if (Vector2.Angle(gesture.Move, Vector2.up) > 180 - staticAngle)
+        {
+            d = GameDirection.Down;
+            isMove = true;
+        }
+		
+        if (isMove)
+        {
+            Move(d);
+        }
+    }
+
+    private float lastTime;
+
+    void FixedUpdate()
+    {
+        bool isMove = false;
+
+        GameDirection d = GameDirection.Down;
+        if (Input.GetKey(KeyCode.RightArrow))
+        {
+            d = GameDirection.Right;
+            isMove = true;
+        }
+        else if (Input.GetKey(KeyCode.UpArrow))
+        {
+            d = GameDirection.Up;
+            isMove = true;
+        }
+        else if (Input.GetKey(KeyCode.LeftArrow))
+        {
+            d = GameDirection.Left;
+            isMove = true;
+        }
+        else if (Input.GetKey(KeyCode.DownArrow))
+        {
+            d = GameDirection.Down;
+            isMove = true;
+        }
+
+        if (isMove)
+        {
+            Move(d);
+        }
+
+		
+        if (Input.GetKeyUp(KeyCode.Escape))
+        {
+            if (Time.realtimeSinceStartup - lastTime > 2)
+            {
+                lastTime = Time.realtimeSinceStartup;
+                AndroidHelper.ShowTip("再按一次返回键退出游戏");
+            }
+            else
+            {
+                Application.Quit();
+            }
+        }
+    }
+
+    void Move(GameDirection d)
+    {
+
+        _gameManager._game.Move(d);
+
+    }
+}
