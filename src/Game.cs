@@ -583,7 +583,7 @@ public class Game: MonoBehaviour
 		string LoadClassic ()
 		{
 				string s = SaveManager.Load ("data");
-				s = StringEncryption.DecryptDES (s, "");
+				s = StringEncryption.DecryptDES (s, "SAVE_KEY");
 
 				return s;
 		}
