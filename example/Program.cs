@@ -267,7 +267,7 @@ public static class Host
         foreach (var pair in shown)
         {
             int cut = pair.Key.LastIndexOf('/');
-            if (!screen.ContainsKey(pair.Key) && (cut < 0 || screen.ContainsKey(pair.Key.Substring(0, cut))))
+            if (!screen.ContainsKey(pair.Key) && (cut < 0 || screen.ContainsKey(pair.Key.Substring(0, cut)) || pair.Key.IndexOf('/') == cut && !pair.Key.StartsWith("Game/")))
             {
                 Console.WriteLine("  " + pair.Value.Split(':')[0] + " hidden");
             }
