@@ -193,7 +193,14 @@ public static class Host
         string passing = "none";
         foreach (GameObject o in Engine.All())
         {
-            if (!o.activeInHierarchy || o.transform.parent == null && o.name != "Game" || o.name == "Board" || Parent(o, "Board") || Parent(o, "Cell(Clone)") || o.name == "Cell(Clone)" && Count(o, ref cells, ref passed, ref passing))
+            ChallengeCell cell = o.GetComponent<ChallengeCell>();
+            if (cell != null && o.activeInHierarchy)
+            {
+                cells++;
+                passed += cell.status == ChallengeCell.Status.Passed ? 1 : 0;
+                passing = cell.status == ChallengeCell.Status.Passing ? cell.objLabel.GetComponent<UILabel>().text : passing;
+            }
+            if (cell != null || !o.activeInHierarchy || o.transform.parent == null && o.name != "Game" || o.name == "Board" || Parent(o, "Board") || Parent(o, "Cell(Clone)"))
             {
                 continue;
             }
@@ -215,21 +222,6 @@ public static class Host
             screen["levels"] = "levels: " + cells + " cells, " + passed + " passed, passing " + passing;
         }
         return screen;
-    }
-
-    static bool Count(GameObject o, ref int cells, ref int passed, ref string passing)
-    {
-        ChallengeCell cell = o.GetComponent<ChallengeCell>();
-        cells++;
-        if (cell.status == ChallengeCell.Status.Passed)
-        {
-            passed++;
-        }
-        else if (cell.status == ChallengeCell.Status.Passing)
-        {
-            passing = cell.objLabel.GetComponent<UILabel>().text;
-        }
-        return true;
     }
 
     static bool Parent(GameObject o, string name)
