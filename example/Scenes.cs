@@ -27,6 +27,14 @@ public static class Scenes
         return obj;
     }
 
+    // A scene-root manager, named and tagged alike so that FindGameObjectWithTag finds it.
+    static T Manager<T>(string name) where T : Component
+    {
+        GameObject obj = Make(name, null);
+        obj.tag = name;
+        return obj.AddComponent<T>();
+    }
+
     static GameObject Label(string name, GameObject parent)
     {
         GameObject obj = Make(name, parent);
@@ -62,9 +70,7 @@ public static class Scenes
 
     static void GameScene()
     {
-        GameObject manager = Make("GameManager", null);
-        manager.tag = "GameManager";
-        manager.AddComponent<GameManager>();
+        Manager<GameManager>("GameManager");
 
         GameObject sound = Make("SoundManager", null);
         sound.tag = "SoundManager";
@@ -75,18 +81,11 @@ public static class Scenes
         soundManager.merge = Clip("merge");
         soundManager.mergeBig = Clip("mergeBig");
 
-        GameObject share = Make("ShareManager", null);
-        share.tag = "ShareManager";
-        share.AddComponent<ShareManager>();
-
-        GameObject ad = Make("ADManager", null);
-        ad.tag = "ADManager";
-        ad.AddComponent<ADManager>();
-
-        GameObject ui = Make("UIManager", null);
-        ui.tag = "UIManager";
+        Manager<ShareManager>("ShareManager");
+        Manager<ADManager>("ADManager");
+        UIManager uiManager = Manager<UIManager>("UIManager");
+        GameObject ui = uiManager.gameObject;
         ui.transform.localPosition = new Vector3(0, 1280, 0);
-        UIManager uiManager = ui.AddComponent<UIManager>();
 
         GameObject menu = Make("Menu", ui, false);
         uiManager.objMenuUI = menu;
