@@ -72,10 +72,8 @@ public static class Scenes
     {
         Manager<GameManager>("GameManager");
 
-        GameObject sound = Make("SoundManager", null);
-        sound.tag = "SoundManager";
-        sound.AddComponent<AudioSource>();
-        SoundManager soundManager = sound.AddComponent<SoundManager>();
+        SoundManager soundManager = Manager<SoundManager>("SoundManager");
+        soundManager.gameObject.AddComponent<AudioSource>();
         soundManager.button = Clip("button");
         soundManager.gameover = Clip("gameover");
         soundManager.merge = Clip("merge");
