@@ -368,7 +368,7 @@ public class Grid
             if (value == 0)
                 continue;
             int x = i % width;
-            int y = i / height;
+            int y = i / width;
             TileData d = new TileData(new GamePosition(x, y), value);
             tabls.Add(GetKey(x, y), d);
         }
