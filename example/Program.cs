@@ -74,7 +74,8 @@ public static class Host
                 }
                 break;
             case "pause":
-                Engine.SendToAll("OnApplicationPause");
+                Engine.SendToAll("OnApplicationPause", true);
+                Engine.SendToAll("OnApplicationPause", false);
                 break;
             case "quit":
                 Application.Quit();

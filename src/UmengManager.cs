@@ -3,10 +3,9 @@ using Umeng;
 
 public class UmengManager : MonoBehaviour {
 	/// <summary>
-	/// Starts true because the first pause callback is a pause; each callback flips it, so
-	/// callbacks must alternate.
+	/// Whether the application is paused, as the engine's last pause callback said.
 	/// </summary>
-	private bool isPause = true;
+	private bool isPause;
 
 	// Use this for initialization
 	void Awake () {
@@ -14,13 +13,13 @@ public class UmengManager : MonoBehaviour {
 		Umeng.Analytics.onResume (Umeng.Analytics.AppKey,Umeng.Analytics.ChannelId);
 	}
 
-	void  OnApplicationPause () {
+	void  OnApplicationPause (bool pauseStatus) {
+		isPause = pauseStatus;
 		if (isPause) {
 			Umeng.Analytics.onPause();
 		}else {
 			Umeng.Analytics.onResume (Umeng.Analytics.AppKey,Umeng.Analytics.ChannelId);
 		}
-		isPause = !isPause;
 
 	}
 	void OnApplicationQuit() {

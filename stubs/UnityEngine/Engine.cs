@@ -83,7 +83,8 @@ namespace UnityEngine
             }
         }
 
-        // Runs Awake once on each behaviour of an object that is active in a loaded scene.
+        // Runs Awake once on each behaviour of an object that is active in a loaded scene, then
+        // its not-paused callback, as the engine does when an object starts.
         internal static void Wake(GameObject obj)
         {
             if (building || !obj.activeInHierarchy)
@@ -96,6 +97,7 @@ namespace UnityEngine
                 {
                     b.awoken = true;
                     Send(b, "Awake");
+                    Send(b, "OnApplicationPause", false);
                 }
             }
             foreach (Transform child in obj.transform.children.ToArray())
@@ -104,12 +106,13 @@ namespace UnityEngine
             }
         }
 
-        static void Send(Component c, string method)
+        // A message to one behaviour, by name with or without its one parameter, as SendMessage.
+        static void Send(Component c, string method, object value = null)
         {
-            MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
+            MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m != null)
             {
-                Call(c, m, null);
+                Call(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
             }
         }
 
@@ -212,7 +215,6 @@ namespace UnityEngine
             {
                 if (b.started && b.gameObject.activeInHierarchy && b.gameObject.components.Contains(b))
                 {
-                    Send(b, "FixedUpdate");
                     Send(b, "Update");
                 }
             }
