@@ -51,6 +51,7 @@ public class SaveManager
         string line = sr.ReadLine();
         if (line == null)
         {
+            sr.Close();
             return null;
         }
 
