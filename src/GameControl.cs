@@ -10,10 +10,6 @@ public class GameControl : MonoBehaviour
         _gameManager = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
     }
 
-    void Update()
-    {
-    }
-
     void OnSwipe(SwipeGesture gesture)
     {
         bool isMove = false;
@@ -47,27 +43,27 @@ public class GameControl : MonoBehaviour
 
     private float lastTime;
 
-    void FixedUpdate()
+    void Update()
     {
         bool isMove = false;
 
         GameDirection d = GameDirection.Down;
-        if (Input.GetKey(KeyCode.RightArrow))
+        if (Input.GetKeyDown(KeyCode.RightArrow))
         {
             d = GameDirection.Right;
             isMove = true;
         }
-        else if (Input.GetKey(KeyCode.UpArrow))
+        else if (Input.GetKeyDown(KeyCode.UpArrow))
         {
             d = GameDirection.Up;
             isMove = true;
         }
-        else if (Input.GetKey(KeyCode.LeftArrow))
+        else if (Input.GetKeyDown(KeyCode.LeftArrow))
         {
             d = GameDirection.Left;
             isMove = true;
         }
-        else if (Input.GetKey(KeyCode.DownArrow))
+        else if (Input.GetKeyDown(KeyCode.DownArrow))
         {
             d = GameDirection.Down;
             isMove = true;

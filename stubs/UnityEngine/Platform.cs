@@ -26,7 +26,7 @@ namespace UnityEngine
             pressed.Add(key);
         }
 
-        public static bool GetKey(KeyCode key)
+        public static bool GetKeyDown(KeyCode key)
         {
             return pressed.Contains(key);
         }
