@@ -106,8 +106,8 @@ namespace UnityEngine
             }
         }
 
-        // A message to one behaviour, by name with or without its one parameter, as SendMessage.
-        static void Send(Component c, string method, object value = null)
+        // A message to one component, by name with or without its one parameter.
+        internal static void Send(Component c, string method, object value = null)
         {
             MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m != null)

@@ -156,11 +156,7 @@ namespace UnityEngine
         {
             foreach (Component c in components.ToArray())
             {
-                MethodInfo m = c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (m != null)
-                {
-                    Engine.Call(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
-                }
+                Engine.Send(c, methodName, value);
             }
         }
 
