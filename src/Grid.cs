@@ -12,14 +12,14 @@ public class Grid
     public int height;
     /// Key:"x,y",Value = TileData
     [HideInInspector]
-    public Hashtable tabls;
+    public Hashtable tiles;
 
     public Grid(int w, int h)
     {
         width = w;
         height = h;
 
-        tabls = new Hashtable();
+        tiles = new Hashtable();
     }
 
     private static string TileMake = "TileMake";
@@ -54,8 +54,8 @@ public class Grid
         {
             valueList.Add(i);
         }
-        int index = (int)valueList[Random.Range(0, valueList.Count)];
-        MakeRandomTileWithValue(index);
+        int value = (int)valueList[Random.Range(0, valueList.Count)];
+        MakeRandomTileWithValue(value);
     }
 
     /// <summary>
@@ -76,7 +76,7 @@ public class Grid
         TileData data = new TileData(posi, v);
 
         // Hashtable.Add throws if the key already exists, so posi must be an empty cell.
-        tabls.Add(posi.GetKey(), data);
+        tiles.Add(posi.GetKey(), data);
     }
 
     public ArrayList GetNullTiles()
@@ -107,7 +107,7 @@ public class Grid
     }
 
     /// <summary>
-    /// Every tabls key uses this exact format; (3,1) gives "3,1".
+    /// Every tiles key uses this exact format; (3,1) gives "3,1".
     /// </summary>
     public static string GetKey(int x, int y)
     {
@@ -170,7 +170,7 @@ public class Grid
 
     public TileData GetTile(int x, int y)
     {
-        TileData tile = tabls[GetKey(x, y)] as TileData;
+        TileData tile = tiles[GetKey(x, y)] as TileData;
 
         return tile;
     }
@@ -181,8 +181,8 @@ public class Grid
         // The scan starts at the edge the tiles move toward: row 0 for Up, the last row for Down,
         // column 0 for Left and the last column for Right. Leading tiles settle first, so the
         // tiles behind them see their final cells.
-        int firstValue = 0;
-        int cValue = 1;
+        int firstX = 0;
+        int cX = 1;
 
         int firstY = 0;
         int cY = 1;
@@ -198,8 +198,8 @@ public class Grid
             case GameDirection.Left:
                 break;
             case GameDirection.Right:
-                firstValue = width - 1;
-                cValue = -1;
+                firstX = width - 1;
+                cX = -1;
                 break;
         }
 
@@ -208,11 +208,11 @@ public class Grid
         // for each column.
         int originalFirstY = firstY;
         //按移动方向依次遍历每行每个图块做移动
-        while (IsPostionInRect(firstValue, firstY))
+        while (IsPostionInRect(firstX, firstY))
         {
-            while (IsPostionInRect(firstValue, firstY))
+            while (IsPostionInRect(firstX, firstY))
             {
-                TileData tile = GetTile(firstValue, firstY);
+                TileData tile = GetTile(firstX, firstY);
                 if (tile != null)
                 {
                     //重置图块的前一个空间位置
@@ -232,18 +232,18 @@ public class Grid
                         dis.MakeUpFromBack(tile);
 
                         //重置
-                        tabls.Remove(tile.newPosition.GetKey());
+                        tiles.Remove(tile.newPosition.GetKey());
                         moved = true;
                     }
                     else if (farestPostion != null)
                     {
                         //没有数值相等的了，并有了移动的位置
-                        tabls.Remove(tile.newPosition.GetKey());
+                        tiles.Remove(tile.newPosition.GetKey());
 
                         // 把图块的相关状态 属性设置为要移动到的位置，记录下离它最新的 空闲位置，并改变图块的索引
                         tile.MoveTo(farestPostion);
 
-                        tabls.Add(farestPostion.GetKey(), tile);
+                        tiles.Add(farestPostion.GetKey(), tile);
 
                         moved = true;
                     }
@@ -257,7 +257,7 @@ public class Grid
                 firstY += cY;
             }
             firstY = originalFirstY;
-            firstValue += cValue;
+            firstX += cX;
         }
         //如果 有图块移动了，就随机产生一个新的图块
         if (moved)
@@ -370,7 +370,7 @@ public class Grid
             int x = i % width;
             int y = i / width;
             TileData d = new TileData(new GamePosition(x, y), value);
-            tabls.Add(GetKey(x, y), d);
+            tiles.Add(GetKey(x, y), d);
         }
     }
 
@@ -416,7 +416,7 @@ public class Grid
             string l = string.Empty;
             for (int x = 0; x < width; x++)
             {
-                TileData d = tabls[GetKey(x, y)] as TileData;
+                TileData d = tiles[GetKey(x, y)] as TileData;
                 if (d == null)
                 {
                     l += 0;
