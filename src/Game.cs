@@ -551,9 +551,7 @@ public class Game: MonoBehaviour
 				mTile.transform.parent = objBg.transform;
 				mTile.transform.localPosition = GetTilePostion (x, y);
 
-				TileSprite newSprite = mTile.GetComponent<TileSprite> ();
-		
-				return newSprite;
+				return mTile.GetComponent<TileSprite> ();
 		}
 
 		Vector3 GetTilePostion (GamePosition gp)

@@ -30,8 +30,7 @@ public class GamePosition
 
     public string GetKey()
     {
-        string uutStr = "";
-        return uutStr + x + "," + y;
+        return string.Empty + x + "," + y;
     }
 
     public string GetString()

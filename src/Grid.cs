@@ -170,9 +170,7 @@ public class Grid
 
     public TileData GetTile(int x, int y)
     {
-        TileData tile = tiles[GetKey(x, y)] as TileData;
-
-        return tile;
+        return tiles[GetKey(x, y)] as TileData;
     }
 
     /// 按方向移动

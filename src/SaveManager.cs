@@ -32,7 +32,6 @@ public class SaveManager
     /// </summary>
     public static string Load(string filename)
     {
-        string s = null;
         StreamReader sr = null;
 
         //使用流的形式读取 
@@ -55,13 +54,12 @@ public class SaveManager
             return null;
         }
 
-        s = line;
         //关闭流 
         sr.Close();
         //销毁流 
         sr.Dispose();
 
-        return s;
+        return line;
     }
 
 }

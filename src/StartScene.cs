@@ -19,10 +19,7 @@ public class StartScene : MonoBehaviour
 
     private void StartUmeng()
     {
-        string umengID = "self";
-
-        // The channel id sent to Umeng is "qq".
-        umengID = "qq";
+        string umengID = "qq";
 
         Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY", umengID);
         Umeng.Analytics.UpdateOnlineConfig();
