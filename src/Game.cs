@@ -72,8 +72,8 @@ public class Game: MonoBehaviour
 				StartClassic ();
 
 				//加载游戏数据，parse
-				TextAsset datat = Resources.Load ("Data/2048") as TextAsset;
-				_gamedata = datat.text.Split ('#');
+				TextAsset dataAsset = Resources.Load ("Data/2048") as TextAsset;
+				_gamedata = dataAsset.text.Split ('#');
 
 				_challengeCell1 = objChallengeCell1.GetComponent<ChallengeUICell> ();
 				_challengeCell2 = objChallengeCell2.GetComponent<ChallengeUICell> ();

@@ -3,7 +3,7 @@ using UnityEngine;
 public class GameControl : MonoBehaviour
 {
     private GameManager _gameManager;
-    static float staticAngle = 40f;
+    static float swipeAngle = 40f;
 
     void Start()
     {
@@ -14,22 +14,22 @@ public class GameControl : MonoBehaviour
     {
         bool isMove = false;
         GameDirection d = GameDirection.Down;
-        if (Vector2.Angle(gesture.Move, Vector2.right) < staticAngle)
+        if (Vector2.Angle(gesture.Move, Vector2.right) < swipeAngle)
         {
             d = GameDirection.Right;
             isMove = true;
         }
-        else if (Vector2.Angle(gesture.Move, Vector2.up) < staticAngle)
+        else if (Vector2.Angle(gesture.Move, Vector2.up) < swipeAngle)
         {
             d = GameDirection.Up;
             isMove = true;
         }
-        else if (Vector2.Angle(gesture.Move, Vector2.right) > 180 - staticAngle)
+        else if (Vector2.Angle(gesture.Move, Vector2.right) > 180 - swipeAngle)
         {
             d = GameDirection.Left;
             isMove = true;
         }
-        else if (Vector2.Angle(gesture.Move, Vector2.up) > 180 - staticAngle)
+        else if (Vector2.Angle(gesture.Move, Vector2.up) > 180 - swipeAngle)
         {
             d = GameDirection.Down;
             isMove = true;

@@ -19,9 +19,9 @@ public class StartScene : MonoBehaviour
 
     private void StartUmeng()
     {
-        string umengID = "qq";
+        string channelId = "qq";
 
-        Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY", umengID);
+        Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY", channelId);
         Umeng.Analytics.UpdateOnlineConfig();
     }
 

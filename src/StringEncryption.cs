@@ -14,7 +14,7 @@ public class StringEncryption
     }
 
     ///DES密钥向量
-    private static byte[] Keys = { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08 };
+    private static byte[] IV = { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08 };
 
     ///加密字符串
     ///需要进行DES加密的字符串
@@ -28,7 +28,7 @@ public class StringEncryption
             // for DES. A shorter key makes Substring throw, and non-ASCII characters give too many
             // bytes; both cases end in the catch.
             byte[] rgbKey = Encoding.UTF8.GetBytes(encryptKey.Substring(0, 8));
-            byte[] rgbIV = Keys;
+            byte[] rgbIV = IV;
             byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptString);
             DESCryptoServiceProvider dCSP = new DESCryptoServiceProvider();
             MemoryStream mStream = new MemoryStream();
@@ -54,7 +54,7 @@ public class StringEncryption
         try
         {
             byte[] rgbKey = Encoding.UTF8.GetBytes(decryptKey.Substring(0, 8));
-            byte[] rgbIV = Keys;
+            byte[] rgbIV = IV;
             byte[] inputByteArray = Convert.FromBase64String(decryptString);
             DESCryptoServiceProvider DCSP = new DESCryptoServiceProvider();
             MemoryStream mStream = new MemoryStream();
